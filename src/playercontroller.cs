@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class playercontroller : MonoBehaviour
+{
+	public bool running;
+
+	void Update(){
+		running=Input.GetButton("Run");
+	}
+}
