@@ -85,7 +85,7 @@ namespace UnityEngine
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public static GameObject Find(string name) => Engine.objects.Find(g => g.name == name && g.activeInHierarchy);
 
-		bool Receive(string m, object a) => components.OfType<MonoBehaviour>().ToArray().Aggregate(false, (got, c) => Engine.Call(c, m, a) | got);
+		bool Receive(string m, object a) => components.OfType<MonoBehaviour>().Aggregate(false, (got, c) => Engine.Call(c, m, a) | got);
 		bool Broadcast(string m) => transform.kids.Aggregate(Receive(m, null), (got, k) => k.gameObject.Broadcast(m) | got);
 		public void SendMessage(string m, object a = null, SendMessageOptions o = 0)
 		{
