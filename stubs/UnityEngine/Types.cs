@@ -21,8 +21,9 @@ namespace UnityEngine
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
 		{
-			float m = (b - a).magnitude;
-			return m <= d ? b : a + (b - a) * (d / m);
+			var v = b - a;
+			float m = v.magnitude;
+			return m <= d ? b : a + v * (d / m);
 		}
 		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 	}
