@@ -214,34 +214,30 @@ public class SignInManager : MonoBehaviour
 			{
 				_getBtn.interactable = true;
 				_getBtn_1.interactable = true;
-				// Day seven (index 6) unlocks gun 2 instead of granting cash, and only while
-				// "once" is unset.
+				// Day seven (index 6) unlocks gun 2 instead of granting cash.
 				if(canSignIndex == 6)
                 {
 					print("第七天 ");
-					if (!PlayerPrefs.HasKey("once"))
+					_dayItem.GetChild(canSignIndex).Find("GetBG").gameObject.SetActive(true);
+					PlayerPrefs.SetInt("once", 1);
+					pullDown = () =>
 					{
-						_dayItem.GetChild(canSignIndex).Find("GetBG").gameObject.SetActive(true);
-						PlayerPrefs.SetInt("once", 1);
-						pullDown = () =>
-						{
-							DoSignIn();
-							_getBtn.interactable = false;
-							_getBtn_1.interactable = false;
-							_dayItem.GetChild(canSignIndex).Find("GrayBG").gameObject.SetActive(true);
-							PrefsManager.setGunStatus(2, PrefsManager.unLocked);
-						};
-						pullDown_1 = () =>
-						{
-							DoSignIn();
-							_getBtn.interactable = false;
-							_getBtn_1.interactable = false;
-							_dayItem.GetChild(canSignIndex).Find("GrayBG").gameObject.SetActive(true);
+						DoSignIn();
+						_getBtn.interactable = false;
+						_getBtn_1.interactable = false;
+						_dayItem.GetChild(canSignIndex).Find("GrayBG").gameObject.SetActive(true);
+						PrefsManager.setGunStatus(2, PrefsManager.unLocked);
+					};
+					pullDown_1 = () =>
+					{
+						DoSignIn();
+						_getBtn.interactable = false;
+						_getBtn_1.interactable = false;
+						_dayItem.GetChild(canSignIndex).Find("GrayBG").gameObject.SetActive(true);
 
-							PrefsManager.setGunStatus(2, PrefsManager.unLocked);
+						PrefsManager.setGunStatus(2, PrefsManager.unLocked);
 
-						};
-					}
+					};
 					
                 }
                 else

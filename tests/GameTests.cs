@@ -98,10 +98,11 @@ public class GameTests
 	}
 
 	[Fact]
-	public void DaySevenUnlocksGunTwoInsteadOfCash()
+	public void DaySevenShownAgainStillUnlocksGunTwoInsteadOfCash()
 	{
 		Open();
 		SignedBefore(1, 6);
+		PlayerPrefs.SetInt("once", 1);
 		Play("wait 0.1", "click GetBtn");
 		Assert.Equal(PrefsManager.unLocked, PlayerPrefs.GetInt("GunStatus2"));
 		Assert.Equal(0, Cash);
