@@ -27,7 +27,7 @@ public class SignInManager : MonoBehaviour
 	[SerializeField]
 	public Text CashText;
 	[SerializeField]
-	public UnityEngine.UI.Image Gray;
+	public Image Gray;
 
 
 	//新增资源按钮
@@ -50,8 +50,7 @@ public class SignInManager : MonoBehaviour
 	}
 	public void GetReward()
 	{
-		int totalStore = 500;
-		PrefsManager.setTotalCash(totalStore);
+		PrefsManager.setTotalCash(500);
 	}
 	public void Pulldown()
 	{
@@ -63,7 +62,7 @@ public class SignInManager : MonoBehaviour
 	{
 		_signPanel.SetActive(false);
 
-		today = System.DateTime.Now;
+		today = DateTime.Now;
 		signNum = GetSignNum();
 		// With no stored date this parses DateTime.MinValue, so the first run always counts as a
 		// new day.
@@ -109,8 +108,8 @@ public class SignInManager : MonoBehaviour
 		Debug.Log("awake");
 		Instance = this;
 		_signPanel = transform.GetChild(0).gameObject;
-		_getBtn = _signPanel.transform.Find("GetBtn").transform.GetComponent<Button>();
-		_getBtn_1 = _signPanel.transform.Find("GetBtn_1").transform.GetComponent<Button>();
+		_getBtn = _signPanel.transform.Find("GetBtn").GetComponent<Button>();
+		_getBtn_1 = _signPanel.transform.Find("GetBtn_1").GetComponent<Button>();
 		// The field is read at click time, so InitSignInBtn can swap the reward action later.
 		_getBtn.onClick.AddListener(() => {
 			pullDown();
@@ -124,7 +123,7 @@ public class SignInManager : MonoBehaviour
 			}
 		}
 		});
-		_signPanel.transform.Find("CloseBtn").transform.GetComponent<Button>().onClick.AddListener(() =>
+		_signPanel.transform.Find("CloseBtn").GetComponent<Button>().onClick.AddListener(() =>
 		{
 			_signPanel.SetActive(false);
 		});
@@ -137,7 +136,7 @@ public class SignInManager : MonoBehaviour
 	}
     private void Update()
     {
-        if(UnityEngine.Input.GetKeyDown(KeyCode.Q))
+        if(Input.GetKeyDown(KeyCode.Q))
 		{
 			// Q wipes every PlayerPrefs key, not just the sign-in ones.
 			PlayerPrefs.DeleteAll();
@@ -181,9 +180,6 @@ public class SignInManager : MonoBehaviour
 					{
 						_dayItem.GetChild(index).Find("GrayBG").gameObject.SetActive(true);
 					}
-					else
-					{
-					}
 				}
 			}
         }
@@ -201,8 +197,7 @@ public class SignInManager : MonoBehaviour
    public void Reward()
     {
 		//设置奖励
-		int total = int.Parse("999");//最终签到奖励
-		PrefsManager.setTotalCash(total);
+		PrefsManager.setTotalCash(999);//最终签到奖励
 	}
 
 	//初始化签到界面
@@ -296,11 +291,10 @@ public class SignInManager : MonoBehaviour
 		{
 			return PlayerPrefs.GetString("signData");
 		}
-		DateTime the = DateTime.MinValue;
-		return the.ToString();
+		return DateTime.MinValue.ToString();
 	}
 	//设置最后一次签到日期
-	public void SetSignData(System.DateTime data)
+	public void SetSignData(DateTime data)
 	{
 		PlayerPrefs.SetString("signData", data.ToString());
 	}
@@ -330,13 +324,11 @@ public class SignInManager : MonoBehaviour
 	//是否断签
 	private bool NeedClean()
 	{
-		var a = new TimeSpan(today.Ticks);
-		var b = new TimeSpan(signData.Ticks);
-		var c = a.Subtract(b).Duration();
+		var gap = (today - signData).Duration();
 		signNum = GetSignNum();
 		// The streak resets after a full cycle or a gap of two whole days. Signing Monday 23:00
 		// and returning Wednesday 01:00 is 26 h (Days 1) and keeps the streak; returning Thursday
 		// 01:00 is 50 h (Days 2) and resets it.
-		return (signNum >= 7 || c.Days > 1);
+		return (signNum >= 7 || gap.Days > 1);
 	}
 }
