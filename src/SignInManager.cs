@@ -22,7 +22,7 @@ public class SignInManager : MonoBehaviour
 	private int signNum;//已经签到的天数 0-6
 	private DateTime today;//当天
 
-	private DateTime signData;//最后一次签到的日期
+	private DateTime signDate;//最后一次签到的日期
 	private bool isRewardTake;//是否领取了奖励 
 	[SerializeField]
 	public Text CashText;
@@ -66,8 +66,8 @@ public class SignInManager : MonoBehaviour
 		signNum = GetSignNum();
 		// With no stored date this parses DateTime.MinValue, so the first run always counts as a
 		// new day.
-		signData = DateTime.Parse(GetSignData());
-		if (IsOneDay(signData, today))
+		signDate = DateTime.Parse(GetSignDate());
+		if (IsSameDay(signDate, today))
 		{
 			print("是同一天");
 		}
@@ -169,14 +169,14 @@ public class SignInManager : MonoBehaviour
             }
             else
             {
-				int i = (int)PlayerPrefs.GetFloat("IsSevenDay");
+				int currentIndex = (int)PlayerPrefs.GetFloat("IsSevenDay");
 				_getBtn.interactable = false;
 				_getBtn_1.interactable = false;
 				for (int index = 0; index < _dayItem.childCount; index++)
 				{
 					// Already claimed today: grey out every day up to and including the current
 					// index.
-					if (index <= i)
+					if (index <= currentIndex)
 					{
 						_dayItem.GetChild(index).Find("GrayBG").gameObject.SetActive(true);
 					}
@@ -285,7 +285,7 @@ public class SignInManager : MonoBehaviour
 	}
 
 	//得到最后一次签到日期
-	public string GetSignData()
+	public string GetSignDate()
 	{
 		if (PlayerPrefs.HasKey("signData"))
 		{
@@ -294,9 +294,9 @@ public class SignInManager : MonoBehaviour
 		return DateTime.MinValue.ToString();
 	}
 	//设置最后一次签到日期
-	public void SetSignData(DateTime data)
+	public void SetSignDate(DateTime date)
 	{
-		PlayerPrefs.SetString("signData", data.ToString());
+		PlayerPrefs.SetString("signData", date.ToString());
 	}
 
 
@@ -309,14 +309,14 @@ public class SignInManager : MonoBehaviour
 		PlayerPrefs.SetFloat("IsSignInToday", 1);
 		signNum++;
 		//设置最后一次的签到时间
-		signData = today;
+		signDate = today;
 		//保存数据
-		SetSignData(signData);
+		SetSignDate(signDate);
 		//保存数据
 		SetSignNum(signNum);
 	}
 	//判读是否是同一天
-	private bool IsOneDay(DateTime t1, DateTime t2)
+	private bool IsSameDay(DateTime t1, DateTime t2)
 	{
 		// Compares calendar dates only, ignoring the time of day.
 		return t1.Year == t2.Year && t1.Month == t2.Month && t1.Day == t2.Day;
@@ -324,7 +324,7 @@ public class SignInManager : MonoBehaviour
 	//是否断签
 	private bool NeedClean()
 	{
-		var gap = (today - signData).Duration();
+		var gap = (today - signDate).Duration();
 		signNum = GetSignNum();
 		// The streak resets after a full cycle or a gap of two whole days. Signing Monday 23:00
 		// and returning Wednesday 01:00 is 26 h (Days 1) and keeps the streak; returning Thursday
