@@ -88,7 +88,7 @@ public class shovel : MonoBehaviour
 	// The throw needs no animation playing, a grenade in stock and at least 1 s since the last
 	// throw. lastGrenade is stamped here so a held button cannot start a second coroutine next
 	// frame.
-	if(Input.GetButton ("ThrowGrenade") && !GetComponent<Animation>().isPlaying && inventory.grenade>0 && Time.timeSinceLevelLoad>inventory.lastGrenade+1){
+	if(Input.GetButton ("ThrowGrenade") && !myanimation.isPlaying && inventory.grenade>0 && Time.timeSinceLevelLoad>inventory.lastGrenade+1){
 		inventory.lastGrenade=Time.timeSinceLevelLoad;
 		   StartCoroutine(setThrowGrenade());
 	}
